@@ -94,6 +94,8 @@ public class CElabController : MonoBehaviour
 
         UM_InAppPurchaseManager.OnBillingConnectFinishedAction += OnBillingConnectFinishedAction;
         SA_Singleton<UM_InAppPurchaseManager>.instance.Init();
+        UM_NotificationController.OnPushIdLoadResult += OnPushIdLoaded;
+        SA_Singleton<UM_NotificationController>.instance.RetrieveDevicePushId();
 
 		//Fetching Android Device Accounts
 		fetchedDeviceAccounts = false;
@@ -135,6 +137,7 @@ public class CElabController : MonoBehaviour
 #region FUNCTIONS
 	public void StartUI()
 	{
+		PlayerPrefs.SetInt(Constants.KEY_FIRST_RUN, 0);
 		if (!CTools.IsInternetConnected())
 		{
 			MsgBoxController.OnClicked_OK += MsgBox_OK_Quit_Handler;

@@ -81,14 +81,24 @@ public class CItem {
     }
 
     /// <summary>
-    /// Returns early for non-video items; otherwise it only looks up the pooled object for this
-    /// item id.
+    /// Returns early for non-video items; otherwise plays the bundle's movie named Video, its sound
+    /// through the main camera's AudioSource.
     /// </summary>
     public void PlayVideo() {
         if (!IsVideoItem())
             return;
 
 		CObject obj = IOManager.GetInstantiatedObject(ItemId);
+		MovieTexture movie = GUIController.ProjectAssetBundle.Load(Video, typeof(MovieTexture)) as MovieTexture;
+		if (!obj || movie == null)
+			return;
+		movie.Play();
+		// the movie's sound goes through the main camera's source, which ClearStep stops
+		Camera cam = CTools.GetMainCamera();
+		if (cam != null && cam.audio != null && movie.audioClip != null) {
+			cam.audio.clip = movie.audioClip;
+			cam.audio.Play();
+		}
 	}
 
 	/// <summary>

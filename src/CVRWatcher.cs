@@ -57,7 +57,7 @@ public class CVRWatcher : MonoBehaviour {
                 driveObject = driveInfo;
                 // Watcher is invoked by name, so renaming it breaks both this call and
                 // CancelInvoke in Update.
-                InvokeRepeating ("Watcher", 10, 0);
+                InvokeRepeating ("Watcher", 10, 10);
                 _iswatching = true;
                 break;
             }
@@ -71,6 +71,11 @@ public class CVRWatcher : MonoBehaviour {
     void Watcher ()
     {
         Debug.Log (string.Format ("Available Space: {0}", driveObject.AvailableFreeSpace));
+        if (driveObject.AvailableFreeSpace <= targetFreeSpace) {
+            CancelInvoke ("Watcher");
+            _iswatching = false;
+            msgTarget.SendMessage (msgToSend);
+        }
     }
 
     public bool IsWatching

@@ -932,6 +932,7 @@ public class GUIController : MonoBehaviour
 		{
 			return;
 		}
+		ContinueAR();
 	}
 	
 	void ContinueAR()

@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of scene object a CObject wraps.
+/// </summary>
+public enum EnumObjectType {
+	UNKNOWN,
+	EXPERIMENT,
+	TEXT,
+	EXPLOSIVE
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// IMGUI window ids.
+/// </summary>
+public static class IDS
+{
+	public const int WND_STATUS = 2002;
+}

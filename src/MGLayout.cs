@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the IMGUI layouts (CLayout).
+/// </summary>
+public class MGLayout
+{
+}
