@@ -80,7 +80,7 @@ public class CTManager : MonoBehaviour {
 			// the current culture.
 			DateTime lrdate = DateTime.Parse (licdata.lrdate);
 			
-			DateTime dt = DateTime.Now;
+			DateTime dt = DateTime.Today;
 			
 			TimeSpan dif = dt.Subtract (lrdate);
 			

@@ -98,7 +98,8 @@ namespace UnityEngine
 		public static string deviceModel => "PC";
 		public static string deviceName => Environment.MachineName;
 		public static DeviceType deviceType => Application.isMobilePlatform ? DeviceType.Handheld : DeviceType.Desktop;
-		public static string deviceUniqueIdentifier => Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName))).ToLowerInvariant();
+		// One device per persistent data folder: a fresh data folder is a fresh install on another device.
+		public static string deviceUniqueIdentifier => Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "|" + Application.persistentDataPath))).ToLowerInvariant();
 		public static int graphicsDeviceID => 0;
 		public static string graphicsDeviceName => "Stand-in Renderer";
 		public static string graphicsDeviceVendor => "Stand-in";

@@ -18,13 +18,15 @@ namespace UnityEngine
 		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
 	}
 
-	// The request runs on a task; a frame that checks it waits for the answer (at most the 15 s timeout),
-	// so each request completes in the frame after it was made and runs repeat.
+	// The requests run on tasks one after another in the order made (so the back end sees that order);
+	// a frame that checks one waits for its answer (at most the 15 s timeout each), so each completes
+	// in the frame after it was made and runs repeat.
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static HttpClient s_Client;
 		static string s_Proxy;
 		static readonly object s_Lock = new object();
+		static Task s_Last = Task.CompletedTask;
 
 		readonly Task m_Task;
 		byte[] m_Bytes;
@@ -40,7 +42,7 @@ namespace UnityEngine
 		{
 			this.url = url;
 			HttpClient client = IsHttp(source) ? Client() : null;
-			m_Task = Task.Run(() => Fetch(client, source, form, saveTo));
+			lock (s_Lock) m_Task = s_Last = s_Last.ContinueWith(_ => Fetch(client, source, form, saveTo), TaskScheduler.Default).Unwrap();
 		}
 
 		static bool IsHttp(string u) => u.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || u.StartsWith("https://", StringComparison.OrdinalIgnoreCase);
