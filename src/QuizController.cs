@@ -135,10 +135,9 @@ public class QuizController : MonoBehaviour {
 			error = true;
 		}
 		
-		MsgBoxController.Instance.CloseMessageBox ();
-		
 		if (!error)
 		{
+			MsgBoxController.Instance.CloseMessageBox ();
 			CanvasManager.Instance.HidePanelsCanvas ();
 			CanvasManager.Instance.ShowQuizCanvas ();
 		}

@@ -215,7 +215,9 @@ namespace UnityEngine
 				switch (t[0])
 				{
 					case "GameObject": o = Assets.Prefab(t[1], parts.Select(p => p.Trim()), false); break;
-					case "AudioClip": case "Texture2D": case "Material": case "AnimationClip": case "MovieTexture":
+					// A movie carries its sound as an AudioClip named after it.
+					case "MovieTexture": o = new MovieTexture { name = t[1], audioClip = new AudioClip { name = t[1] } }; break;
+					case "AudioClip": case "Texture2D": case "Material": case "AnimationClip":
 						o = Assets.Make(typeof(Object).Assembly.GetType("UnityEngine." + t[0]), t[1], null); break;
 					default: Debug.LogWarning("AssetBundle " + bundleName + ": unknown kind " + t[0]); continue;
 				}
