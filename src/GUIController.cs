@@ -1351,9 +1351,9 @@ public class GUIController : MonoBehaviour
 	{
 		CanvasManager.Instance.HideSBSTypeCanvas();
 		sbsType = 1;
-		CanvasManager.Instance.ShowSBSHelpCanvas();
 		SBSHelpController.Instance.callbackTarget = this;
 		SBSHelpController.Instance.callbackMethod = "ContinueSBS";
+		CanvasManager.Instance.ShowSBSHelpCanvas();
 	}
 
 	void ContinueSBS()
