@@ -60,7 +60,7 @@ public static class Scenes
 		intro.movieScreen = Obj("MovieScreen", go).AddComponent<GUITexture>();
 		intro.schoolName = Obj("SchoolName", go).AddComponent<GUIText>();
 		intro.schoolAddress = Obj("SchoolAddress", go).AddComponent<GUIText>();
-		intro.screen_lic_direct = Obj("LicDirect", go).AddComponent<GUITexture>();
+		intro.screen_lic_direct = Obj("LicDirect", go, false).AddComponent<GUITexture>();
 		intro.screen_lic_home_edition = Obj("LicHomeEdition", go).AddComponent<GUITexture>();
 		intro.screen_lic_school_edition = Obj("LicSchoolEdition", go).AddComponent<GUITexture>();
 		Activate();

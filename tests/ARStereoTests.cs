@@ -152,7 +152,7 @@ public class ARStereoTests : World
 		Assert.Equal(GUIController.EnumSelectionMode.SBSMode, Gui.selectedMode);
 
 		// The next launch skips the pages and goes straight to stereo.
-		Engine.Reset();
+		Relaunch();
 		OpenModel();
 		Run("send /GUIController start_stereo_sbs", "send /GUIController OnClick_SBSType_3DTV");
 		Assert.False(Find("/SBSHelpCanvas").activeSelf);

@@ -2,12 +2,16 @@ using Xunit;
 
 public class AppStartTests : World
 {
-	[Fact]
-	public void AppSceneRunsAndPrintsItsScreen()
+	[Theory]
+	[InlineData("AppScene", "canvas TrialInfoCanvas")]
+	[InlineData("Intro", "SCENE: AppScene")]
+	[InlineData("Menu", "Button \"\" style=MainButton tex=btn_arview")]
+	[InlineData("Tools", "Button \"Load\"")]
+	public void EachSceneRuns100FramesAndPrintsItsScreen(string scene, string expected)
 	{
-		Start("AppScene");
-		string printed = Run("frames 10", "screen", "quit");
-		Assert.Contains("canvas TrialInfoCanvas", printed);
+		Start(scene);
+		string printed = Run("frames 100", "screen", "quit");
+		Assert.Contains(expected, printed + Log);
 		Assert.DoesNotContain("EXCEPTION", Log);
 	}
 }

@@ -60,7 +60,7 @@ public class MenuTests : World
 		Assert.Null(NativePopups.Open);
 		for (int launch = 2; launch <= 4; launch++)
 		{
-			Engine.Reset();
+			Relaunch();
 			Start("Menu");
 			Run("frames 2");
 			Assert.Equal(launch < 4, Log.Contains("POPUP: Like this app? | Please rate to support future updates!"));

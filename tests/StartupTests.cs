@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Reflection;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -42,13 +41,6 @@ public class StartupTests : World
 		return int.Parse(www.text);
 	}
 
-	void Relaunch()
-	{
-		typeof(World).GetMethod("RestoreStatics", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-		Engine.Reset();
-		Start("AppScene");
-	}
-
 	[Fact]
 	public void FirstRunShowsTrialThenStartUIRegistersDeviceAndShowsHome()
 	{
@@ -71,12 +63,19 @@ public class StartupTests : World
 		Run("frames 10", "send /GUIController StartUI", "wait 12");
 		int first = CElabController.Instance.mDigiId;
 		Relaunch();
+		Start("AppScene");
 		Run("frames 10");
 		Assert.False(Find("/TrialInfoCanvas").activeSelf);
 		Run("wait 12");
 		Assert.True(Find("/HomeCanvas").activeSelf);
 		Assert.True(first > 0);
 		Assert.Equal(first, CElabController.Instance.mDigiId);
+		// Another data folder is another device.
+		System.Environment.SetEnvironmentVariable("ELAB_DATA_DIR", Path.Combine(DataDir, "other"));
+		Relaunch();
+		Start("AppScene");
+		Run("frames 10", "send /GUIController StartUI", "wait 12");
+		Assert.NotEqual(first, CElabController.Instance.mDigiId);
 	}
 
 	[Fact]
@@ -104,6 +103,7 @@ public class StartupTests : World
 		Assert.Equal(Day(0), d.instdate);
 		WriteRecord(Record, -3, -1, 2);
 		Relaunch();
+		Start("AppScene");
 		Run("frames 5");
 		d = ReadRecord();
 		Assert.Equal(3, d.ldays);

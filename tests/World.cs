@@ -33,6 +33,13 @@ public abstract class World : IDisposable
 		Engine.Reset();
 	}
 
+	// A new launch of the app on the same device: statics and world as at start-up, the data folder kept.
+	protected void Relaunch()
+	{
+		RestoreStatics();
+		Engine.Reset();
+	}
+
 	protected void Start(string scene)
 	{
 		Engine.LoadScene(scene);
