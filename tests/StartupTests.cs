@@ -79,6 +79,18 @@ public class StartupTests : World
 	}
 
 	[Fact]
+	public void OnAndroidTheDeviceAccountEndsTheWait()
+	{
+		Setting("ELAB_PLATFORM", "Android");
+		Setting("ELAB_ACCOUNTS", "pupil@school.example");
+		Start("AppScene");
+		Run("frames 10", "send /GUIController StartUI", "wait 1");
+		Assert.True(Find("/HomeCanvas").activeSelf);
+		Assert.Equal("pupil@school.example", CElabController.Instance.mAccountName);
+		Assert.Equal(ServerId(), CElabController.Instance.mDigiId);
+	}
+
+	[Fact]
 	public void OfflineStartUISaysNoInternetAndOkQuits()
 	{
 		Setting("ELAB_ONLINE", "0");
