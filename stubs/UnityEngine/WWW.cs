@@ -113,9 +113,7 @@ namespace UnityEngine
 				if (error != null) return null;
 				if (m_Texture == null)
 				{
-					Uri u;
-					string file = Uri.TryCreate(url, UriKind.Absolute, out u) ? u.AbsolutePath : url;
-					m_Texture = new Texture2D { name = Path.GetFileNameWithoutExtension(Uri.UnescapeDataString(file)) };
+					m_Texture = new Texture2D { name = FileName() };
 					m_Texture.LoadImage(bytes);
 				}
 				return m_Texture;
@@ -128,12 +126,18 @@ namespace UnityEngine
 				if (error != null) return null;
 				if (m_Bundle == null)
 				{
-					Uri u;
-					string file = Uri.TryCreate(url, UriKind.Absolute, out u) ? u.AbsolutePath : url;
-					m_Bundle = AssetBundle.Parse(text, Path.GetFileNameWithoutExtension(file));
+					m_Bundle = AssetBundle.Parse(text, FileName());
 				}
 				return m_Bundle;
 			}
+		}
+
+		// The file name of the url, without its extension, names the texture or bundle it gives.
+		string FileName()
+		{
+			Uri u;
+			string file = Uri.TryCreate(url, UriKind.Absolute, out u) ? u.AbsolutePath : url;
+			return Path.GetFileNameWithoutExtension(Uri.UnescapeDataString(file));
 		}
 
 		public void Dispose() { }
