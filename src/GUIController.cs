@@ -592,6 +592,9 @@ public class GUIController : MonoBehaviour
 
 			ARShadowBase.SetActive(false);
 
+			enable_skyboxes(true);
+			SetActiveFromMainCamera(typeof(TouchController), true);
+
 			isInARView = false;
 		}
 	}
@@ -1513,6 +1516,11 @@ public class GUIController : MonoBehaviour
 
 	public CBGMusicGUI bgmusicGUI = null;
 
+	public void OnClicked_BGMusic()
+	{
+		bgmusicGUI._showUI = true;
+	}
+
 	[HideInInspector]
 	public JLic	licInfo = null;
 
@@ -1922,7 +1930,7 @@ public class GUIController : MonoBehaviour
 	private IEnumerator PlayOrderAudio(int stepno, int expstepno, int orderno)
 	{
 		var ot = Instance.GetCurrentStep().OrderTable;
-		if (ot != null)
+		if (ot != null && orderno < ot.Count)
 		{
 			try
 			{

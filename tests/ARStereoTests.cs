@@ -54,7 +54,8 @@ public class ARStereoTests : World
 		Run("send /GUIController OnClicked_RB_3D", "wait 2");
 		Assert.Null(marker.transform.parent);
 		Assert.False(Find("/ARCamera").activeSelf || Find("/ARShadowBase").activeSelf || Find("/ImageTarget").activeSelf);
-		Assert.True(Gui.mainCamera.enabled && Find("/Main Camera/Directional Light").activeSelf);
+		Assert.True(Gui.mainCamera.enabled && Find("/Main Camera/Directional Light").activeSelf && Find("/Skybox3D").activeSelf);
+		Assert.True(Find("/Main Camera").GetComponent<TouchController>().enabled);
 		Assert.False(Gui.tbOrbit.IsFrozen);
 		Assert.Equal(GUIController.EnumSelectionMode.ThreeDMode, Gui.selectedMode);
 	}

@@ -67,8 +67,8 @@ public class ModelTests : World
 		Assert.True(Movie.isPlaying);
 		Assert.Equal("teeth_video", CamAudio.lastPlayed);
 		Assert.Contains("lastPlayed=teeth_ambient isPlaying=True", Run("show " + Sound));
-		Assert.DoesNotContain("EXCEPTION", Log);
-		Assert.DoesNotContain("FAILED", Log);
+		foreach (string bad in new[] { "ERROR", "EXCEPTION", "FAILED" })
+			Assert.DoesNotContain(bad, Log);
 	}
 
 	[Fact]

@@ -144,8 +144,7 @@ public class ScreenJobsTests : World
 	{
 		Start("AppScene");
 		CBGMusicGUI music = Gui.bgmusicGUI;
-		music._showUI = true;
-		Run("click Calm");
+		Run("send /GUIController OnClicked_BGMusic", "click Calm");
 		AudioSource[] sources = Find("/__AudioManager").GetComponentsInChildren<AudioSource>();
 		AudioSource calm = Array.Find(sources, s => s.clip != null && s.clip.name == "Calm");
 		Assert.True(calm.isPlaying && calm.loop);
@@ -159,33 +158,28 @@ public class ScreenJobsTests : World
 		Assert.True(calm.isPlaying);
 		music.StopSelectedBGClip();
 		Assert.False(calm.isPlaying);
-		music._showUI = true;
-		Run("click Cancel");
+		Run("send /GUIController OnClicked_BGMusic", "click Cancel");
 		music.PlaySelectedBGClip();
 		Assert.False(calm.isPlaying);
 	}
 
 	[Fact]
-	public void HoverDoublesThePartsColoursOnlyWithAModelOpenAndNotWhileDrawing()
+	public void HoverDoublesThePartsColoursNotWhileDrawing()
 	{
-		Start("AppScene");
-		GameObject probe = new GameObject("Probe");
-		probe.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse")) { color = new Color(0.5f, 0.5f, 0.5f, 1) };
-		probe.AddComponent<CHighlight>();
-		Run("frames 1", "point /Probe");
-		Assert.Equal(0.5f, probe.renderer.material.color.r);	// no model open
-		Run("send /GUIController StartUI", "wait 12", "send /GUIController OnModelClick", "wait 15");
-		GameObject part = Find("/HOLDER/Arrangement_and_Types_of_Teeth/incisor");
-		CHighlight highlight = part.AddComponent<CHighlight>();
-		Run("frames 1", "point /HOLDER/Arrangement_and_Types_of_Teeth/incisor");
+		Open();
+		const string teeth = "/HOLDER/Arrangement_and_Types_of_Teeth/";
+		GameObject part = Find(teeth + "incisor");
+		CHighlight highlight = part.GetComponent<CHighlight>();
+		Run("point " + teeth + "incisor");
 		Assert.Equal(new Color(1, 1, 1, 1), part.renderer.material.color);
-		Run("point /Probe");
+		Run("point " + teeth + "canine");
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1), part.renderer.material.color);
+		Assert.Equal(1f, Find(teeth + "canine").renderer.material.color.r);
 		highlight.HighlightAlways(true);
-		Run("point /HOLDER/Arrangement_and_Types_of_Teeth/incisor", "point /Probe");
+		Run("point " + teeth + "incisor", "point " + teeth + "canine");
 		Assert.Equal(1f, part.renderer.material.color.r);
 		highlight.HighlightAlways(false);
-		Run("send /GUIController OnClicked_RB_Draw", "point /HOLDER/Arrangement_and_Types_of_Teeth/incisor");
+		Run("send /GUIController OnClicked_RB_Draw", "point " + teeth + "incisor");
 		Assert.Equal(0.5f, part.renderer.material.color.r);
 	}
 

@@ -6,7 +6,10 @@ public class SmoothFollow : MonoBehaviour { }
 
 public class TouchOrbit : MonoBehaviour { }
 
-public class TouchController : MonoBehaviour { }
+public class TouchController : MonoBehaviour
+{
+	public override string Describe() { return "enabled=" + enabled; }
+}
 
 // Orbits the camera around the target (or the origin) plus a pan; a mouse drag turns it unless frozen.
 public class TBDragOrbit : MonoBehaviour
