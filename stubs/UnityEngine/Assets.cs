@@ -105,14 +105,26 @@ namespace UnityEngine
 			}
 		}
 
-		// A prefab (not in the scene): MeshRenderer with one material, Collider, and one such child per part name.
+		// A prefab (not in the scene): MeshRenderer with one material, Collider, and one such child per part,
+		// "name[:Component...]", carrying the components named by their type name (the project's scripts).
 		internal static GameObject Prefab(string name, IEnumerable<string> parts, bool withAnimation)
 		{
 			return Engine.Prefab(() =>
 			{
 				GameObject go = Part(name, Color.white);
 				if (withAnimation) go.AddComponent<Animation>().clip = new AnimationClip { name = name };
-				foreach (string p in parts) Part(p, Color.gray).transform.SetParent(go.transform, false);
+				foreach (string p in parts)
+				{
+					string[] n = p.Split(':');
+					GameObject part = Part(n[0].Trim(), Color.gray);
+					part.transform.SetParent(go.transform, false);
+					foreach (string c in n.Skip(1))
+					{
+						Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(c.Trim())).FirstOrDefault(x => x != null && typeof(Component).IsAssignableFrom(x));
+						if (t == null) Debug.LogWarning("Prefab " + name + ": no component " + c);
+						else part.AddComponent(t);
+					}
+				}
 				return go;
 			});
 		}
@@ -176,7 +188,7 @@ namespace UnityEngine
 		}
 	}
 
-	// The stand-in bundle is a plain text manifest: one asset a line, "Kind Name [part1,part2,...]".
+	// The stand-in bundle is a plain text manifest: one asset a line, "Kind Name [part1[:Component...],part2,...]".
 	public class AssetBundle : Object
 	{
 		readonly List<Object> m_Assets = new List<Object>();
