@@ -305,6 +305,7 @@ public static class Scenes
 		Obj("Cake", cake).AddComponent<MeshRenderer>();
 		EditCakeText edit = go.AddComponent<EditCakeText>();
 		edit.parent = cake;
+		edit.allowEditText = true;
 		edit.skin = Skin("BtnStyle", "WindowStyle");
 		edit.texOk = Tex("btn_ok");
 		edit.texOkActive = Tex("btn_ok_active");

@@ -21,10 +21,12 @@ public static class CTools
 	public static float GetVirtualScreenHeight() { return VIRTUAL_HEIGHT; }
 
 	/// <summary>
-	/// In Unity this sets GUI.matrix to scale the 1024x768 virtual screen to the real one; the stand-in
-	/// engine has no GUI.matrix (its IMGUI records controls, not pixels), so there is nothing to do.
+	/// Sets GUI.matrix so that the 1024x768 virtual screen scales to the real one.
 	/// </summary>
-	public static void VirtualScreenScale() { }
+	public static void VirtualScreenScale()
+	{
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(Screen.width / VIRTUAL_WIDTH, Screen.height / VIRTUAL_HEIGHT, 1f));
+	}
 #endregion
 
 #region CONVERSIONS

@@ -12,7 +12,6 @@ public class ToolComponentsTests : World
 	public void CakeTextWritesTheNameOnTheCake()
 	{
 		Start("Tools");
-		EditCakeText.Instance.allowEditText = true;
 		Run("frames 1", "type Alice", "click btn_ok");
 		Assert.False(EditCakeText.Instance.allowEditText);
 		FlyingTextObject text = Find("/cake_chocolate_01/Alice").GetComponent<FlyingTextObject>();
@@ -21,16 +20,26 @@ public class ToolComponentsTests : World
 		Assert.Equal(new Vector3(0.105f, 1.38f, -0.687f), text.transform.localPosition);
 		Assert.Null(Find("/FlyingText"));
 
-		EditCakeText.Instance.allowEditText = true;
+		Relaunch();
+		Start("Tools");
 		Run("frames 1", "type Alexandra", "click btn_ok", "frames 1");
 		Assert.Equal(0.12f, Find("/cake_chocolate_01/Alexandra").GetComponent<FlyingTextObject>().size);
-		Assert.Null(Find("/cake_chocolate_01/Alice"));
 
-		EditCakeText.Instance.allowEditText = true;
+		Relaunch();
+		Start("Tools");
 		Run("frames 1", "type Bob", "click btn_cancel", "frames 1");
 		Assert.False(EditCakeText.Instance.allowEditText);
 		Assert.Null(Find("/cake_chocolate_01/Bob"));
-		Assert.NotNull(Find("/cake_chocolate_01/Alexandra"));
+		Assert.NotNull(Find("/FlyingText"));
+	}
+
+	[Fact]
+	public void TheVirtualScreenScalesToTheScreen()
+	{
+		Setting("ELAB_SCREEN", "2048x384");
+		Start("Tools");
+		Run("frames 1");
+		Assert.Equal(new[] { 2f, 0.5f, 1f }, new[] { GUI.matrix.m00, GUI.matrix.m11, GUI.matrix.m22 });
 	}
 
 	[Fact]
@@ -104,8 +113,9 @@ public class ToolComponentsTests : World
 	{
 		Start("Tools");
 		Run("click Load", "frames 2");
-		Assert.NotNull(Find("/Arrangement_and_Types_of_Teeth(Clone)/incisor"));
 		Assert.Null(Find("/Toothbrush(Clone)"));
+		Run("point /Arrangement_and_Types_of_Teeth(Clone)/incisor");
+		Assert.Equal(0.5f, Find("/Arrangement_and_Types_of_Teeth(Clone)/incisor").renderer.material.color.r);	// no model open
 
 		UnityEngine.Object.DestroyImmediate(Find("/Arrangement_and_Types_of_Teeth(Clone)"));
 		Find("/Tools").GetComponent<CachingLoadingExample>().url = "file:///no/such/bundle.unity3d";

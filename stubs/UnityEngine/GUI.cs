@@ -18,6 +18,9 @@ namespace UnityEngine
 		}
 		public static bool enabled { get; set; } = true;
 		public static bool changed { get; set; }
+		// Each OnGUI pass starts from the identity, as in Unity.
+		internal static readonly Matrix4x4 Identity = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
+		public static Matrix4x4 matrix { get; set; } = Identity;
 
 		internal static bool DoButton(string text, Texture image, GUIStyle style)
 		{

@@ -20,14 +20,14 @@ namespace UnityEngine
 			cur = new List<string>(); last = new List<string>();
 			curNames = new List<string[]>(); lastNames = new List<string[]>();
 			clicks.Clear(); typed.Clear(); clickAge = 0;
-			GUI.skin = null; GUI.enabled = true; GUI.changed = false;
+			GUI.skin = null; GUI.enabled = true; GUI.changed = false; GUI.matrix = GUI.Identity;
 		}
 
 		public static void BeginPass()
 		{
 			cur = new List<string>(); curNames = new List<string[]>();
 			clickedThisPass = false;
-			GUI.changed = false; GUI.enabled = true; GUI.skin = null;
+			GUI.changed = false; GUI.enabled = true; GUI.skin = null; GUI.matrix = GUI.Identity;
 		}
 
 		// A queued click waits for a matching control for at most 3 passes.
