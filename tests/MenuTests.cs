@@ -53,7 +53,7 @@ public class MenuTests : World
 	}
 
 	[Fact]
-	public void RateUsAsksFromTheSecondLaunchUntilButton2()
+	public void RateUsAsksFromTheSecondLaunchUntilRateIsTapped()
 	{
 		Start("Menu");
 		Run("frames 2");
@@ -65,6 +65,7 @@ public class MenuTests : World
 			Run("frames 2");
 			Assert.Equal(launch < 4, Log.Contains("POPUP: Like this app? | Please rate to support future updates!"));
 			if (launch < 4) Run(launch == 2 ? "answer 1" : "answer 2");
+			Assert.Equal(launch == 3, Engine.OpenedUrls.Contains(Constants.PLAYSTORE_APPLINK));
 		}
 	}
 

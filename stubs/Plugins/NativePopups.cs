@@ -41,7 +41,7 @@ public class MobileNativeRateUs : MobileNativePopup
 {
 	public string url;
 
-	public MobileNativeRateUs(string title, string message) : base(title, message, "Rate", "Later", "No, thanks") { }
+	public MobileNativeRateUs(string title, string message) : base(title, message, "Later", "No, thanks", "Rate") { }
 
 	public void SetAndroidAppUrl(string appUrl) { url = appUrl; }
 
@@ -49,7 +49,7 @@ public class MobileNativeRateUs : MobileNativePopup
 
 	internal override void OnAnswer(int button)
 	{
-		if (button == 0 && !string.IsNullOrEmpty(url))
+		if (button == 2 && !string.IsNullOrEmpty(url))
 			Application.OpenURL(url);
 		base.OnAnswer(button);
 	}
