@@ -126,6 +126,7 @@ public static class Scenes
 		GameObject arCamera = Obj("ARCamera", null, false);
 		arCamera.AddComponent<Camera>();
 		GameObject imageTarget = Obj("ImageTarget", null, false);
+		Obj("ImageTargetHeart");
 		GameObject arShadow = Obj("ARShadowBase", null, false);
 		GameObject sky3d = Obj("Skybox3D");
 
@@ -299,8 +300,7 @@ public static class Scenes
 		go.AddComponent<CDepthController>();
 		go.AddComponent<FPSCounter>();
 		go.AddComponent<CObjectSelection>();
-		CachingLoadingExample loader = go.AddComponent<CachingLoadingExample>();
-		loader.url = "file://" + Application.streamingAssetsPath + "/Arrangement_and_Types_of_Teeth/Arrangement_and_Types_of_Teeth.unity3d";
+		go.AddComponent<CachingLoadingExample>();
 		GameObject cake = Obj("cake_chocolate_01");
 		Obj("Cake", cake).AddComponent<MeshRenderer>();
 		EditCakeText edit = go.AddComponent<EditCakeText>();

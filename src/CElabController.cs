@@ -523,6 +523,7 @@ public class CElabController : MonoBehaviour
 					MsgBoxController.Instance.CloseMessageBox();
 					yield return new WaitForSeconds(0.1f);
 					MsgBoxController.Instance.DisplayMessageBox(www.error);
+					_downloadCancelled = true;
 					yield break;
 				}
 
@@ -533,11 +534,11 @@ public class CElabController : MonoBehaviour
 			else
 			{
 				//Download zipfile from url
+				_downloadCompleted = false;
+				_downloadCancelled = false;
 				zipfilepath = DownloadZipfileEx(url);
 
 				//Wait for the filedownload to complete
-				_downloadCompleted = false;
-				_downloadCancelled = false;
 
 				while (!_downloadCompleted)
 				{

@@ -57,12 +57,11 @@ public class CHighlight : MonoBehaviour
 			m_Highlighted = new Dictionary<string, Color>();
 			foreach (Material m in m_Renderer.materials)
 			{
-				// Add throws on duplicate material names, which would leave m_UpdatingColors stuck
-				// at true.
-				m_Original.Add(m.name, m.color);
+				// Materials with the same name share one entry.
+				m_Original[m.name] = m.color;
 				// Each channel is doubled, e.g. 0.4 becomes 0.8; alpha is forced to 1.
-				m_Highlighted.Add(m.name, new Color(m.color.r * m_ColorMultiplier, m.color.g * m_ColorMultiplier,
-				                                  m.color.b * m_ColorMultiplier, 1.0f));
+				m_Highlighted[m.name] = new Color(m.color.r * m_ColorMultiplier, m.color.g * m_ColorMultiplier,
+				                                  m.color.b * m_ColorMultiplier, 1.0f);
 			}
 			m_UpdatingColors = false;
 		}
@@ -81,8 +80,8 @@ public class CHighlight : MonoBehaviour
 
 	public void Highlight(bool flag)
 	{
-		// Highlight is skipped while the colour cache is being rebuilt.
-		if (m_UpdatingColors)
+		// Highlight is skipped while the colour cache is being rebuilt or was never built.
+		if (m_UpdatingColors || m_Original == null)
 			return;
 
 		bool highlight = flag;

@@ -18,7 +18,7 @@ public class CMousePointer : MonoBehaviour {
 	public void SetMousePointerTexture()
 	{
 		Texture2D customCursor = Resources.Load("custom_pointer", typeof(Texture2D)) as Texture2D;
-		needUnloadResources = true;
+		needUnloadResources = customCursor != null;
 		this.SetMousePointerTexture(customCursor);
 	}
 	
@@ -46,6 +46,7 @@ public class CMousePointer : MonoBehaviour {
 		if (needUnloadResources)
 		{
 			Resources.UnloadAsset(cursor);
+			needUnloadResources = false;
 		}
 		cursor = null;
 	}		

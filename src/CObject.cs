@@ -162,14 +162,13 @@ public class CObject {
 	}
 	
 	/// <summary>
-	/// Adds the prefabs of step curStep; returns false once curStep reaches Length - 1, so the last
-	/// step in the array is never added here. With 4 steps, steps 1 and 2 can be added after the
-	/// first build.
+	/// Adds the prefabs of step curStep; returns false once curStep reaches Length. With 4 steps,
+	/// steps 1 to 3 can be added after the first build.
 	/// </summary>
 	public bool NextStep() {
 		bool retVal = false;
 		
-		if (curStep < (mExperiment.steps.Length - 1)) {
+		if (curStep < mExperiment.steps.Length) {
 			_JStep step = mExperiment.steps[curStep];
 			foreach (string key in step.stepPrefabs) {
 				GameObject experiment = AssetManager.GetExperimentAssets().GetPrefab(mAssetId, key);
@@ -188,7 +187,7 @@ public class CObject {
 	}
 	
 	/// <summary>
-	/// Length - 1 to match NextStep's bound; 0 when there is no experiment.
+	/// Length - 1, the steps that NextStep adds after the first build; 0 when there is no experiment.
 	/// </summary>
 	public int GetMaxSteps() {
 		int val = 0;

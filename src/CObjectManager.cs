@@ -16,8 +16,7 @@ public class CObjectManager : MonoBehaviour {
 	public static CObjectManager Instance {
 		get {
 			if (_instance == null) {
-                // An existing manager found in the scene is used without calling Initialize, so
-                // _objects stays null for it.
+                // An existing manager found in the scene is used as it is; either way it is initialized here.
                 _instance = FindObjectOfType(typeof(CObjectManager)) as CObjectManager;
 				if (!_instance) {
 					GameObject go = new GameObject();
@@ -25,8 +24,8 @@ public class CObjectManager : MonoBehaviour {
 					go.name = "__ObjectManager";
 					_instance = go.AddComponent<CObjectManager>();
 					DontDestroyOnLoad(go);
-					_instance.Initialize();
 				}
+				_instance.Initialize();
 			}
 			
 			return _instance;

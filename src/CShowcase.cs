@@ -105,6 +105,7 @@ public class CShowcase : MonoBehaviour {
         WWW www = new WWW (Constants.URL_GET_SHOWCASE_DATA);
         yield return www;
         MNP.HidePreloader ();
+        isDownloadActive = false;
         if (string.IsNullOrEmpty (www.error)) {
             string jsonstring = www.text;
             Debug.Log ("------JSON: " + jsonstring);
@@ -116,7 +117,6 @@ public class CShowcase : MonoBehaviour {
             Debug.LogError (www.error);
             data = null;
         }
-        isDownloadActive = false;
         yield return null;
     }
 }

@@ -26,6 +26,7 @@ public class CShowcaseDataItem {
         WWW www = new WWW (imagepath);
         yield return www;
         image = www.texture;
+        www.Dispose ();
         isLoadActive = false;
     }
 }

@@ -13,9 +13,9 @@ public class CSystemInfo : MonoBehaviour {
 		saving = false;
 		
 	/// <summary>
-	/// Captured once when the component is created and leaves a 30-pixel strip at the bottom.
+	/// Set from the screen on each GUI pass and leaves a 30-pixel strip at the bottom.
 	/// </summary>
-	Rect r = new Rect (0, 0, Screen.width, Screen.height - 30);
+	Rect r;
 	Vector2 scrollpos = Vector2.zero;
 	
 	// Use this for initialization
@@ -68,6 +68,7 @@ public class CSystemInfo : MonoBehaviour {
 		if (!siread) {
 			return;
 		}
+		r = new Rect (0, 0, Screen.width, Screen.height - 30);
 		GUILayout.BeginArea (r);
 		scrollpos = GUILayout.BeginScrollView (scrollpos);
 		
@@ -94,7 +95,7 @@ public class CSystemInfo : MonoBehaviour {
 	
 	void SaveInfo ()
 	{
-		// If WriteAllText throws, saving stays true and later calls return here.
+		// A save still running makes later calls return here.
 		if (saving) {
 			return;
 		}
@@ -106,7 +107,10 @@ public class CSystemInfo : MonoBehaviour {
 		
 		// The file is named after the device, e.g. a device named "LAB-PC" writes LAB-PC.txt in
 		// the data folder; an existing file is overwritten.
-		File.WriteAllText (Application.dataPath + "/" + SystemInfo.deviceName + ".txt", sb.ToString ());
-		saving = false;
+		try {
+			File.WriteAllText (Application.dataPath + "/" + SystemInfo.deviceName + ".txt", sb.ToString ());
+		} finally {
+			saving = false;
+		}
 	}
 }

@@ -15,7 +15,7 @@ public class CachingLoadingExample : MonoBehaviour {
 	//if we increment the version it will be redownloaded
 	public int version = 0;
 
-	void start()
+	void Start()
 	{
 		url = Directory.GetCurrentDirectory()+"/Bundles/apple.unity3d";
 
@@ -36,6 +36,7 @@ public class CachingLoadingExample : MonoBehaviour {
 	
 				Debug.Log("objects there : "+bundle.mainAsset.name.Length);
 				Object.Instantiate(bundle.mainAsset);
+				bundle.Unload(false);
 			}
 		}
 	}

@@ -633,7 +633,7 @@ public class GUIController : MonoBehaviour
 
 	IEnumerator LoadInSBS(string name)
 	{
-		string bundlefile = string.Empty;
+		string bundlefile = "file://" + ContentDir + name + ".tub";
 
 		if(this.selectedMode != EnumSelectionMode.HDMode && ProjectAssetBundle != null)
 		{
@@ -1051,7 +1051,8 @@ public class GUIController : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 		
 		// The opacity component is added for a one-off reset and destroyed two seconds later in
-		// DelayedDestroy.
+		// DelayedDestroy; one left from an earlier click goes first.
+		DelayedDestroy();
 		this.opacity = gameObject.AddComponent<COpacity>();
 		this.opacity.MakeAllOpaque();
 										
@@ -1138,6 +1139,7 @@ public class GUIController : MonoBehaviour
 	{
 		if (CheckAnimatedModel()) return;
 		
+		DelayedDestroy();
 		this.opacity = gameObject.AddComponent<COpacity>();
 		this.opacity.MakeAllOpaque();
 		
@@ -1441,6 +1443,7 @@ public class GUIController : MonoBehaviour
 		selectedMode = lastMode;
 		LeftPanelScrollViewToggleGroup.allowSwitchOff = true;
 		tgl3dView.isOn = true;
+		LeftPanelScrollViewToggleGroup.allowSwitchOff = false;
 	}
 
 	#endregion
@@ -2154,7 +2157,7 @@ public class GUIController : MonoBehaviour
 		int MAXCHILD_TO_ANIMATE = 10;
 		// At most ten children get the staggered pop animation, 0.02 s apart; the rest are simply
 		// shown at full scale afterwards.
-		int count = Mathf.Clamp (target.childCount, 1, MAXCHILD_TO_ANIMATE);
+		int count = Mathf.Clamp (target.childCount, 0, MAXCHILD_TO_ANIMATE);
 		
 		Vector3 magn = new Vector3(0.5f, 0.5f, 0.5f);
 		

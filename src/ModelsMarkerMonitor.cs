@@ -27,6 +27,7 @@ public class ModelsMarkerMonitor : MonoBehaviour {
 		string objName = "ImageTarget"+MarkerName;
 		
 		GameObject g = GameObject.Find (objName);
+		sf.target = g.transform;
 
 		oldMarker=MarkerName;
 	}

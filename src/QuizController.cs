@@ -100,7 +100,7 @@ public class QuizController : MonoBehaviour {
 		bool error = false;
 		
 		// Any failure here, such as a missing file, bad JSON or an empty step list, sets error, so
-		// the panels canvas stays and the quiz canvas is not shown.
+		// the panels canvas stays, the faded parts are restored and the quiz canvas is not shown.
 		try 
 		{
 			json = File.ReadAllText (filename);
@@ -125,19 +125,20 @@ public class QuizController : MonoBehaviour {
 				}
 			}
 			
+			MsgBoxController.Instance.CloseMessageBox ();
 			ShowQuestion ();
 		}
 		catch (Exception e)
 		{
 			Debug.LogException (e);
 			
+			Cleanup ();
 			MsgBoxController.Instance.DisplayMessageBox ("Failed to load data!\n" + e.Message);
 			error = true;
 		}
 		
 		if (!error)
 		{
-			MsgBoxController.Instance.CloseMessageBox ();
 			CanvasManager.Instance.HidePanelsCanvas ();
 			CanvasManager.Instance.ShowQuizCanvas ();
 		}
@@ -223,14 +224,17 @@ public class QuizController : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Restore runs before Destroy so every child leaves the quiz with its own materials.
+	/// Restore runs before Destroy so every child leaves the quiz with its own materials; a child
+	/// that was not faded, or a missing object, is left as it is.
 	/// </summary>
 	void Cleanup ()
 	{
+		if (_object == null) return;
 		for (int i=0; i<_object.transform.childCount; i++)
 		{
 			Transform child = _object.transform.GetChild (i);
 			Transparenter t = child.gameObject.GetComponent<Transparenter>();
+			if (t == null) continue;
 			t.Restore ();
 			Destroy (t);
 		}
@@ -289,7 +293,8 @@ public class QuizController : MonoBehaviour {
 		btnCorrect.gameObject.SetActive (true);
 		
 		// Only a right answer advances. A wrong one flashes for one second and keeps the same
-		// question.
+		// question. A second right click within that second restarts the wait, so only one advance runs.
+		CancelInvoke ("NextQuestion");
 		Invoke ("NextQuestion", 1f);
 	}
 	

@@ -45,6 +45,7 @@ public class ARStereoTests : World
 
 		Run("send /Managers OnMarkerChanged Heart");
 		Assert.Equal("Heart", Settings.Instance.currentMarkerName);
+		Assert.Same(Find("/ImageTargetHeart").transform, Find("/ARObject").GetComponent<SmoothFollow>().target);
 
 		Run("send /GUIController start_stereo_sbs");
 		Assert.Contains("MSGBOX: This feature is not available in AR mode!", Log);

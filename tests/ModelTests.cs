@@ -116,4 +116,43 @@ public class ModelTests : World
 		Assert.Empty(Directory.GetDirectories(Path.Combine(DataDir, "ELAB")));
 		Assert.DoesNotContain("preparing 3D object", Log);
 	}
+
+	[Fact]
+	public void AnObjectManagerPlacedInTheSceneKeepsTheModelsObjects()
+	{
+		Start("AppScene");
+		new GameObject("ObjectManager").AddComponent<CObjectManager>();
+		Run("frames 10", "send /GUIController StartUI", "wait 12", "send /GUIController OnModelClick", "wait 8");
+		Assert.True(Active(Teeth));
+		Assert.DoesNotContain("EXCEPTION", Log);
+	}
+
+	[Fact]
+	public void TheStereoLoadOpensTheModelsPackage()
+	{
+		Click();
+		Run("wait 8", "send /GUIController LoadInSBS Arrangement_and_Types_of_Teeth", "wait 8");
+		Assert.Equal(GUIController.EnumSelectionMode.SBSMode, GUIController.Instance.selectedMode);
+		Assert.True(Active(Teeth));
+		Assert.DoesNotContain("ERROR", Log);
+	}
+
+	[Fact]
+	public void AnExperimentAddsEveryStepAndItsOnlyStepAgainAfterRelease()
+	{
+		Click();
+		Run("wait 8");
+		_JStep brush = new _JStep { stepPrefabs = new[] { "Toothbrush" } };
+		CObject two = new CObject("Toothbrush", 90, new _JExperiment { experimentTitle = "two", steps = new[] { brush, brush } }, EnumObjectType.EXPERIMENT);
+		Assert.True(two.NextStep());
+		Assert.False(two.NextStep());
+		Assert.Equal(2, two.gameObject.transform.childCount);
+
+		CObject one = new CObject("Toothbrush", 91, new _JExperiment { experimentTitle = "one", steps = new[] { brush } }, EnumObjectType.EXPERIMENT);
+		one.Release();
+		Run("frames 1");
+		one.InstantiateWithExperiment();
+		Assert.True(one.gameObject.activeSelf);
+		Assert.Equal(1, one.gameObject.transform.childCount);
+	}
 }

@@ -74,7 +74,7 @@ public class ModelToolsTests : World
 		Run("send /GUIController OnClicked_BB_Glassy_undo");
 		Assert.Equal(1f, Alpha("canine"));
 		Assert.Equal(1f, Alpha("molar"));
-		Run("wait 2.5");
+		Run("wait 1", "send /GUIController OnClicked_BB_Glassy_undo", "wait 2.5");
 		Assert.Null(Find("/GUIController").GetComponent<COpacity>());
 	}
 

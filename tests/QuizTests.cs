@@ -59,6 +59,8 @@ public class QuizTests : World
 		shown = Answer("Incisor");
 		Assert.Contains("Correct [active]", shown);
 		Assert.Contains("Wrong [inactive]", shown);
+		Run("wait 0.5");
+		Answer("Incisor");	// a second right click advances only once
 		Run("wait 1.1");
 		Assert.False(Find("/QuizCanvas/Correct").activeSelf);
 		Assert.Equal(Faded("incisor"), Materials());
@@ -79,19 +81,41 @@ public class QuizTests : World
 		Assert.Null(Find(Teeth + "/incisor").GetComponent<Transparenter>());
 	}
 
-	[Fact]
-	public void APackageWithoutItsQuizFileSaysSoAndLeavesThePanels()
+	// On Android a complete cached package is opened as it is: this one has the files with these extensions.
+	string CachedPackage(params string[] extensions)
 	{
-		// On Android a complete cached package is opened as it is; this one has no quiz file.
 		Setting("ELAB_PLATFORM", "Android");
 		string dir = Path.Combine(DataDir, "ELAB", "6ec0143998617671e873a283d92a1cea");
 		Directory.CreateDirectory(dir);
 		string src = Path.Combine(System.AppContext.BaseDirectory, "Assets", "StreamingAssets", "Arrangement_and_Types_of_Teeth");
-		foreach (string ext in new[] { ".tub", ".unity3d", ".json" })
+		foreach (string ext in extensions)
 			File.Copy(Path.Combine(src, "Arrangement_and_Types_of_Teeth" + ext), Path.Combine(dir, "Arrangement_and_Types_of_Teeth" + ext));
+		return dir;
+	}
+
+	[Fact]
+	public void AQuizWithoutItsModelSaysSoAndCloses()
+	{
+		string dir = CachedPackage(".tub", ".unity3d", ".json", "-test.dat");
+		string tub = Path.Combine(dir, "Arrangement_and_Types_of_Teeth.tub");
+		File.WriteAllText(tub, File.ReadAllText(tub).Replace("\"AssetId\": \"Arrangement_and_Types_of_Teeth\"", "\"AssetId\": \"Missing\""));
+		Open();
+		string box = Run("send /GUIController OnClick_StartQuiz", "frames 2", "show /MsgBoxCanvas");
+		Assert.Contains("MsgBoxCanvas [active]", box);
+		Assert.Contains("text=\"Object reference error!\"", box);
+		Run("send /Managers OnClick_OK", "send /GUIController OnClick_Close");
+		Assert.False(Find("/QuizCanvas").activeSelf);
+		Assert.True(Find("/PanelsCanvas").activeSelf);
+		Assert.DoesNotContain("EXCEPTION", Log);
+	}
+
+	[Fact]
+	public void APackageWithoutItsQuizFileSaysSoAndLeavesThePanels()
+	{
+		string dir = CachedPackage(".tub", ".unity3d", ".json");
 		Open();
 		Assert.False(Find("/PanelsCanvas/Quiz").activeSelf);
-		foreach (string broken in new[] { null, "{\"questions\": [" })
+		foreach (string broken in new[] { null, "{\"questions\": []}", "{\"questions\": [" })
 		{
 			if (broken != null) File.WriteAllText(Path.Combine(dir, "Arrangement_and_Types_of_Teeth-test.dat"), broken);
 			string box = Run("send /GUIController OnClick_StartQuiz", "show /MsgBoxCanvas");
@@ -100,7 +124,7 @@ public class QuizTests : World
 			Assert.True(Find("/PanelsCanvas").activeSelf);
 			Assert.False(Find("/QuizCanvas").activeSelf);
 			Assert.Equal(string.Join(" ", Parts.Select(p => p + "(0.5,0.5,0.5,1)")), Materials());
-			Run("send /Managers OnClick_OK");
+			Run("send /Managers OnClick_OK", "frames 1");
 		}
 	}
 }

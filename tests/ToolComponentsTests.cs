@@ -113,6 +113,10 @@ public class ToolComponentsTests : World
 	{
 		Start("Tools");
 		Run("click Load", "frames 2");
+		Assert.NotNull(Find("/apple(Clone)"));	// the default bundle in the working folder
+
+		Find("/Tools").GetComponent<CachingLoadingExample>().url = "file://" + Application.streamingAssetsPath + "/Arrangement_and_Types_of_Teeth/Arrangement_and_Types_of_Teeth.unity3d";
+		Run("click Load", "frames 2");
 		Assert.Null(Find("/Toothbrush(Clone)"));
 		Run("point /Arrangement_and_Types_of_Teeth(Clone)/incisor");
 		Assert.Equal(0.5f, Find("/Arrangement_and_Types_of_Teeth(Clone)/incisor").renderer.material.color.r);	// no model open

@@ -2,7 +2,11 @@
 using System;
 using UnityEngine;
 
-public class SmoothFollow : MonoBehaviour { }
+public class SmoothFollow : MonoBehaviour
+{
+	public Transform target;
+	public override string Describe() { return "target=" + (target != null ? target.name : "-"); }
+}
 
 public class TouchOrbit : MonoBehaviour { }
 
