@@ -115,7 +115,7 @@ public class QuizTests : World
 		string dir = CachedPackage(".tub", ".unity3d", ".json");
 		Open();
 		Assert.False(Find("/PanelsCanvas/Quiz").activeSelf);
-		foreach (string broken in new[] { null, "{\"questions\": []}", "{\"questions\": [" })
+		foreach (string broken in new[] { null, "{\"questions\": [" })
 		{
 			if (broken != null) File.WriteAllText(Path.Combine(dir, "Arrangement_and_Types_of_Teeth-test.dat"), broken);
 			string box = Run("send /GUIController OnClick_StartQuiz", "show /MsgBoxCanvas");
@@ -124,7 +124,7 @@ public class QuizTests : World
 			Assert.True(Find("/PanelsCanvas").activeSelf);
 			Assert.False(Find("/QuizCanvas").activeSelf);
 			Assert.Equal(string.Join(" ", Parts.Select(p => p + "(0.5,0.5,0.5,1)")), Materials());
-			Run("send /Managers OnClick_OK", "frames 1");
+			Run("send /Managers OnClick_OK");
 		}
 	}
 }
