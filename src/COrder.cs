@@ -83,7 +83,6 @@ public class COrder {
 	}
 
 	public bool HasAudio() {
-		bool retVal = false;
 		if (AudioFilenameOK(AudioFilePath)) {
 			return true;
 		} else if ((AudioFilePathList != null) && (AudioFilePathList.Count > 0)) {
@@ -93,7 +92,7 @@ public class COrder {
 			}
 		}
 		
-		return retVal;
+		return false;
 	}
 	
 	private bool AudioFilenameOK(string file) {

@@ -134,7 +134,7 @@ public class CStatusManager : MonoBehaviour {
 		
 		GUI.skin = m_skin;
 		// The returned rect is stored so window dragging persists across frames.
-		m_wndRect = GUI.Window(IDS.WND_STATUS, m_wndRect, (GUI.WindowFunction) DoStatusWnd, string.Empty);
+		m_wndRect = GUI.Window(IDS.WND_STATUS, m_wndRect, DoStatusWnd, string.Empty);
 	}
 	
 	private void DoStatusWnd(int wndId) {

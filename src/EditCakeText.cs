@@ -50,8 +50,7 @@ public class EditCakeText : MonoBehaviour {
 #region GUI_STYLES
     private GUIStyle GetPlainStyle()
     {
-        GUIStyle style = new GUIStyle(skin.GetStyle("BtnStyle"));
-		return style;
+        return new GUIStyle(skin.GetStyle("BtnStyle"));
     }
 
     private GUIStyle GetMyStyle(Texture2D normaltex, Texture2D activetex)
@@ -142,7 +141,7 @@ public class EditCakeText : MonoBehaviour {
 
     private void gui_add_msg()
     {
-        GUILayout.BeginArea(rect_wnd, string.Empty, (GUIStyle)"WindowStyle");
+        GUILayout.BeginArea(rect_wnd, string.Empty, "WindowStyle");
 
 		GUILayout.BeginVertical();
         GUILayout.Space(20);
@@ -174,7 +173,7 @@ public class EditCakeText : MonoBehaviour {
 
     private void gui_window(int wndId)
     {
-        GUILayout.BeginArea(rect_area, string.Empty, (GUIStyle)"WindowStyle");
+        GUILayout.BeginArea(rect_area, string.Empty, "WindowStyle");
 		
 		GUILayout.BeginVertical();
         GUILayout.Space(30);

@@ -131,7 +131,7 @@ public class GUIController : MonoBehaviour
 
 		DestroyChilds(mainCamera.gameObject, destroyChildsExclusion);
 
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		IsRunningInOpenGL = false;
 
@@ -1558,9 +1558,7 @@ public class GUIController : MonoBehaviour
 
 	public Animator GetAnimator()
 	{
-		Animator anim = null;
-		
-		return anim;
+		return null;
 	}
 	
 	public CStep GetCurrentStep()
@@ -1746,7 +1744,7 @@ public class GUIController : MonoBehaviour
 		// The second argument is the experiment sub-step index (one less than CurExpStep, since
 		// NextStep has already advanced it) or -1 when no experiment is stepping; PlayOrderAudio
 		// maps -1 to index 0.
-		StartCoroutine(PlayOrderAudio(mCurrentStep, (expStepping==true)?(expObj.CurExpStep-1):(-1), triggerCount));
+		StartCoroutine(PlayOrderAudio(mCurrentStep, expStepping ? expObj.CurExpStep - 1 : -1, triggerCount));
 		
 		// The order count plus the experiment's extra steps bounds triggerCount; for example 4
 		// orders and 3 experiment steps give MAX_ORDERNO 7, so orders keep autoplaying while
@@ -1754,7 +1752,7 @@ public class GUIController : MonoBehaviour
 		MAX_ORDERNO = GetCurrentStep().OrderTable.Count + max_exp_steps;
 		if(opMode != OperationMode.ARPLAYER)
 		{
-			StartCoroutine(TweenCamera(mCurrentStep, (expStepping==true)?(expObj.CurExpStep-1):(-1), triggerCount));
+			StartCoroutine(TweenCamera(mCurrentStep, expStepping ? expObj.CurExpStep - 1 : -1, triggerCount));
 		}
 
 		// Uses >= rather than >, so one more AutoplayOrders call runs after triggerCount reaches

@@ -67,7 +67,7 @@ public class SBSHelpController : MonoBehaviour
 	
 	public void OnToggle_DontShowAgain (bool flag)
 	{
-		PlayerPrefs.SetInt (Constants.KEY_SBS_HELP_DONT_SHOWAGAIN, flag == true ? 1 : 0);
+		PlayerPrefs.SetInt (Constants.KEY_SBS_HELP_DONT_SHOWAGAIN, flag ? 1 : 0);
 		if (flag)
 		{
 			HideHelpScreen ();

@@ -88,6 +88,6 @@ public class SBSPanelNavigator : MonoBehaviour
 	
 	void UpdateSprite ()
 	{
-		image.overrideSprite = isIn == true ? downSprite : null;
+		image.overrideSprite = isIn ? downSprite : null;
 	}
 }
