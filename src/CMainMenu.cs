@@ -50,7 +50,7 @@ public class CMainMenu : MonoBehaviour
 	Rect rect_group_learnmore;
 	Rect rect_group_whatgallarel;
 
-	GUIStyle styleMangalyaam;
+	GUIStyle styleMangalyaan;
 	GUIStyle styleLearnMore;
 	GUIStyle styleGetMarker;
 	GUIStyle styleWhatGallarel;
@@ -110,7 +110,7 @@ public class CMainMenu : MonoBehaviour
 		PlayerPrefs.DeleteKey(Constants.KEY_MARKER_CHOICE);
 		PlayerPrefs.DeleteKey(Constants.KEY_GALLERY_INDEX);
 
-		styleMangalyaam = GetMyStyle(texARView, texARViewActive);
+		styleMangalyaan = GetMyStyle(texARView, texARViewActive);
 		styleLearnMore = GetMyStyle(texLearnMore, texLearnMoreActive);
 		styleGetMarker = GetMyStyle(texGetMarker, texGetMarkerActive);
 		styleWhatGallarel = GetMyStyle(texWhatsGallarel, texWhatsGallarelActive);
@@ -150,7 +150,7 @@ public class CMainMenu : MonoBehaviour
 		{
 			GUI.skin = skin;
 
-			if (GUI.Button(rect_btn_mangalyaan, string.Empty, styleMangalyaam))
+			if (GUI.Button(rect_btn_mangalyaan, string.Empty, styleMangalyaan))
 			{
 				// SendMessage reaches onClick_EditImage on this object even though the method is
 				// private.

@@ -106,11 +106,11 @@ public class CObject {
 			return;
 		}
 		
-		Transform LT = UnityEngine.Object.Instantiate(mPrefab) as Transform;
+		Transform clone = UnityEngine.Object.Instantiate(mPrefab) as Transform;
 		// Fixed start depth of -6 before parenting; after reparenting this value is relative to
 		// the world.
-		LT.localPosition = new Vector3(0, 0, -6);
-		mGameObject = LT.gameObject;
+		clone.localPosition = new Vector3(0, 0, -6);
+		mGameObject = clone.gameObject;
 		GameObject go = CTools.GetBaseObject("/HOLDER");
 		if (go != null)
 			mGameObject.transform.parent = go.transform;

@@ -62,15 +62,15 @@ public class CSound : ISerializable {
 		mClip = AssetManager.GetSoundAssets().GetClip(mClipName);
 	}
 	
-	public void Play1() {
+	public void PlayOneShot() {
 		if (mClip == null)
 			Load();
 		
 		AudioManager.PlayOneShot(mClip);
 	}
 	
-	public void Play1(Transform pObject) {
-		Play1();
+	public void PlayOneShot(Transform pObject) {
+		PlayOneShot();
 	}
 	
 	public void PlayLoop() {

@@ -106,11 +106,11 @@ public class EditCakeText : MonoBehaviour {
 
     private void ChangePersonName(string name)
     {
-        GameObject onTube = GameObject.FindGameObjectWithTag("TextObject");
-        if (onTube)
+        GameObject oldTextObject = GameObject.FindGameObjectWithTag("TextObject");
+        if (oldTextObject)
         {
-			Debug.Log("text name:" + onTube.name);
-            Destroy(onTube);
+			Debug.Log("text name:" + oldTextObject.name);
+            Destroy(oldTextObject);
         }
         textObject = null;
         

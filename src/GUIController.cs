@@ -1874,11 +1874,11 @@ public class GUIController : MonoBehaviour
 		
 		if (item.EntrySound)
 		{
-			item.EntrySound.Play1(obj.gameObject.transform);
+			item.EntrySound.PlayOneShot(obj.gameObject.transform);
 		}
 		else if (item.ExitSound)
 		{
-			item.ExitSound.Play1(obj.gameObject.transform);
+			item.ExitSound.PlayOneShot(obj.gameObject.transform);
 		}
 		
 		if (item.IsVideoItem())

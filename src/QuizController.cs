@@ -57,7 +57,7 @@ public class QuizController : MonoBehaviour {
 		if (Directory.Exists (path))
 		{
 			string[] files = Directory.GetFiles (path);
-			bool flag = false;
+			bool quizExists = false;
 			
 			foreach (string filename in files)
 			{
@@ -67,13 +67,13 @@ public class QuizController : MonoBehaviour {
 				// even though StartQuiz reads only "<model>-test.dat".
 				if (extension == ".dat")
 				{
-					flag = true;
+					quizExists = true;
 					break;
 				}
 			}
 			
-			GUIController.QUIZ_EXISTS = flag;
-			btnQuiz.gameObject.SetActive (flag);
+			GUIController.QUIZ_EXISTS = quizExists;
+			btnQuiz.gameObject.SetActive (quizExists);
 		}
 	}
 	
