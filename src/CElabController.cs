@@ -253,7 +253,7 @@ public class CElabController : MonoBehaviour
 			Handheld.StopActivityIndicator();
 		}
 
-		//inint process: initializing device
+		//init process: initializing device
 		if (!inited)
 		{
 			yield return StartCoroutine(InitDevice());

@@ -141,7 +141,7 @@ public class GUIController : MonoBehaviour
 	
 		mainCamera.renderingPath = RenderingPath.Forward;
 
-		var maincamgo = GameObject.Find("/Main Camera");
+		var maincamgo = GameObject.Find(Constants.MAINCAM_NAME);
 		if(maincamgo != null)
 		{
 			ad = maincamgo.GetComponent<AssetDownloader>();
@@ -638,7 +638,7 @@ public class GUIController : MonoBehaviour
 		if(this.selectedMode != EnumSelectionMode.HDMode && ProjectAssetBundle != null)
 		{
 			ProjectManager.CloseProject();
-			yield return StartCoroutine(DestroyComponent("/Main Camera", typeof(ARPreview)));
+			yield return StartCoroutine(DestroyComponent(Constants.MAINCAM_NAME, typeof(ARPreview)));
 		}
 
 		AssetBundleManager.UnloadAllObjects(true);
@@ -690,10 +690,6 @@ public class GUIController : MonoBehaviour
 				
 				yield break;
 			}
-			else
-			{
-				
-			}
 		}
 
 		INTERACTIVE_MODEL = true;
@@ -713,8 +709,8 @@ public class GUIController : MonoBehaviour
 		if(selectedMode != EnumSelectionMode.HDMode && ProjectAssetBundle != null)
 		{
 			ProjectManager.CloseProject();
-			yield return StartCoroutine(DestroyComponent("/Main Camera", typeof(ARPreview)));
-			yield return StartCoroutine(DestroyComponent("/Main Camera", typeof(DTPreview)));
+			yield return StartCoroutine(DestroyComponent(Constants.MAINCAM_NAME, typeof(ARPreview)));
+			yield return StartCoroutine(DestroyComponent(Constants.MAINCAM_NAME, typeof(DTPreview)));
 
 			if(mainController.enabled)
 			{
@@ -835,10 +831,6 @@ public class GUIController : MonoBehaviour
 				ProjectAssetBundle = null;
 				ProjectAssetBundleUrl = string.Empty;
 			}
-			else
-			{
-				
-			}
 		}
 		SelectedTextureName = targetName;
 		Invoke("OnClicked_RB_3D", 0f);
@@ -908,10 +900,6 @@ public class GUIController : MonoBehaviour
 			{
 				StartCoroutine(Load3D(SelectedTextureName));
 				return;
-			}
-			else
-			{
-				
 			}
 		}
 
@@ -2299,8 +2287,8 @@ public class GUIController : MonoBehaviour
 		if(string.IsNullOrEmpty(CurrentSurgicalModel))
 		{
 			ProjectManager.CloseProject();
-			yield return StartCoroutine(DestroyComponent("/Main Camera", typeof(ARPreview)));
-			yield return StartCoroutine(DestroyComponent("/Main Camera", typeof(DTPreview)));
+			yield return StartCoroutine(DestroyComponent(Constants.MAINCAM_NAME, typeof(ARPreview)));
+			yield return StartCoroutine(DestroyComponent(Constants.MAINCAM_NAME, typeof(DTPreview)));
 			
 			if(mainController.enabled)
 			{

@@ -4,7 +4,6 @@ using UnityEngine;
 /// Starts and ends the previews of the current project on the main camera.
 /// </summary>
 public static class LoadPreview {
-	private const string MAIN_CAMERA = "/Main Camera";
 
 	/// <summary>
 	/// Plays the first step from its first order in the 3D view.
@@ -15,13 +14,13 @@ public static class LoadPreview {
 		gui.InitStep(0, 0);
 		gui.PrepareStep(0, 0);
 
-		GameObject cam = GameObject.Find(MAIN_CAMERA);
+		GameObject cam = GameObject.Find(Constants.MAINCAM_NAME);
 		if (cam != null && cam.GetComponent<DTPreview>() == null)
 			cam.AddComponent<DTPreview>();
 	}
 
 	public static void Close_AR_Preview() {
-		GameObject cam = GameObject.Find(MAIN_CAMERA);
+		GameObject cam = GameObject.Find(Constants.MAINCAM_NAME);
 		if (cam == null)
 			return;
 		ARPreview preview;
